@@ -207,7 +207,7 @@ namespace LORDEVEL.SDK.PropertyGrid
     /// 该类用于实现PropertyGrid的Value类型类型强制转换，从Txt中旧的形式，显示到公英制显示
     /// <para>[TypeConverter(typeof(MeasureUnitConvertor))]</para>
     /// <para> 公制（mm，cm，m）， 英制（in，ft） []是单位显示，而()则是属性显示长度，单位是度量单位，而非显示文字 </para>
-    /// <para>[MeasureUnitProperty(GlobalData.MeterUnit.Micmeter)] </para>
+    /// <para>[MeasureUnitProperty(GlobalData.MeterUnit.Millimeter)] </para>
     /// <para> DisplayName 为显示在PropertyGrid的全局变量名</para>
     /// <para> Value 全局变量类型决定了是b编辑00‘变量还是将要执行的命令</para>
     /// </summary>
@@ -330,7 +330,7 @@ namespace LORDEVEL.SDK.PropertyGrid
                     return ConvertToUnit(v, u, 0, ignoreSign);
                 }
             }
-            // A bare number is read in the unit the property is shown in. In a Metre project, a
+            // A bare number is read in the unit the property is shown in. In a Metric project, a
             // Centimeter property reads "25" as 0.25 m.
             return ConvertToUnit(value as string, GetUnitText(unit), 0, ignoreSign);
         }
@@ -344,14 +344,14 @@ namespace LORDEVEL.SDK.PropertyGrid
         /// <returns></returns>
         public static string ConvertTo(GlobalData.MeterUnit unit, object value, bool withUnitText = true)
         {
-            // Metre project examples, with values stored in metres: Micmeter 0.0125 shows "12.50
+            // Metric project examples, with values stored in metres: Millimeter 0.0125 shows "12.50
             // [mm]", Centimeter 0.123 shows "12.3 [cm]", Meter 1.5 shows "1.500 [m]". withUnitText
             // false drops the bracket but keeps the scaling.
             var unitText = GetUnitText(unit);
             string formatText = GetUnitFormatText(unit);
             // value must be a boxed double; other boxed number types throw on the cast.
             var outValue = ConvertFromMajor((double)value, unit);
-            // The unit text is empty only when the project unit is none of Metre, Imperial and
+            // The unit text is empty only when the project unit is none of Metric, Imperial and
             // USSurvey; the stored value is then shown with four decimals. The bracketed unit lets
             // the shown text be parsed back by ConvertFrom.
             if (!string.IsNullOrEmpty(unitText))
@@ -387,8 +387,8 @@ namespace LORDEVEL.SDK.PropertyGrid
                 return "in";        //类型强制转换到英寸
             }
 
-            // Metre mapping: Centimeter gives cm, Micmeter gives mm, any other unit gives m.
-            if (GlobalData.ProjectMeasureUnit == GlobalData.MeasureUnitType.Metre)
+            // Metric mapping: Centimeter gives cm, Millimeter gives mm, any other unit gives m.
+            if (GlobalData.ProjectMeasureUnit == GlobalData.MeasureUnitType.Metric)
             {
                 switch (unitProperty)
                 {
@@ -396,7 +396,7 @@ namespace LORDEVEL.SDK.PropertyGrid
                         {
                             return "cm";
                         }
-                    case GlobalData.MeterUnit.Micmeter:
+                    case GlobalData.MeterUnit.Millimeter:
                         {
                             return "mm";
                         }
@@ -429,8 +429,8 @@ namespace LORDEVEL.SDK.PropertyGrid
                 return "in";        //类型强制转换到英寸
             }
 
-            // Metre decimals: one for cm, two for mm, three for m and every other case.
-            if (GlobalData.ProjectMeasureUnit == GlobalData.MeasureUnitType.Metre)
+            // Metric decimals: one for cm, two for mm, three for m and every other case.
+            if (GlobalData.ProjectMeasureUnit == GlobalData.MeasureUnitType.Metric)
             {
                 switch (unitProperty)
                 {
@@ -438,7 +438,7 @@ namespace LORDEVEL.SDK.PropertyGrid
                         {
                             return "0.0";
                         }
-                    case GlobalData.MeterUnit.Micmeter:
+                    case GlobalData.MeterUnit.Millimeter:
                         {
                             return "0.00";
                         }
@@ -462,16 +462,16 @@ namespace LORDEVEL.SDK.PropertyGrid
                 return value * 12.0;
             }
 
-            // Stored metric values are in metres. Centimeter multiplies by 100, Micmeter by 1000,
+            // Stored metric values are in metres. Centimeter multiplies by 100, Millimeter by 1000,
             // anything else stays as is.
-            if (GlobalData.ProjectMeasureUnit == GlobalData.MeasureUnitType.Metre)
+            if (GlobalData.ProjectMeasureUnit == GlobalData.MeasureUnitType.Metric)
             {
                 if (GlobalData.MeterUnit.Centimeter == outUnit)
                 {
                     return value * 100.0;
                 }
 
-                if (GlobalData.MeterUnit.Micmeter == outUnit)
+                if (GlobalData.MeterUnit.Millimeter == outUnit)
                 {
                     return value * 1000.0;
                 }
@@ -496,7 +496,7 @@ namespace LORDEVEL.SDK.PropertyGrid
             {
                 throw new NotSupportedException("Unable To Convert Unit Value");
             }
-            // The sign is dropped before scaling, so "-25 [cm]" becomes 0.25 m in a Metre project.
+            // The sign is dropped before scaling, so "-25 [cm]" becomes 0.25 m in a Metric project.
             if (ignoreSign)
             {
                 fValue = Math.Abs(fValue);
@@ -540,9 +540,9 @@ namespace LORDEVEL.SDK.PropertyGrid
 
                 return result;
             }
-            else if (GlobalData.ProjectMeasureUnit == GlobalData.MeasureUnitType.Metre)
+            else if (GlobalData.ProjectMeasureUnit == GlobalData.MeasureUnitType.Metric)
             {
-                // Metre projects store metres: "12 [in]" gives 0.3048 and "2 [ft]" gives 0.6096. m
+                // Metric projects store metres: "12 [in]" gives 0.3048 and "2 [ft]" gives 0.6096. m
                 // or an unknown unit such as "yd" is taken as metres.
                 var result = fValue;
                 if (string.CompareOrdinal(strUnit.ToUpper(), "cm".ToUpper()) == 0)
@@ -583,7 +583,7 @@ namespace LORDEVEL.SDK.PropertyGrid
     /// <para>- [TypeConverter(typeof(MeasureUnitConvertor))]</para>
     /// <para>- 公制（mm，cm，m）， 英制（in，ft）</para>
     /// <para>- []是单位显示，而()则是属性显示长度，单位是度量单位，而非显示文字 </para>
-    /// <para>- [MeasureUnitProperty(GlobalData.MeterUnit.Micmeter)] </para>
+    /// <para>- [MeasureUnitProperty(GlobalData.MeterUnit.Millimeter)] </para>
     /// <para>- DisplayName 为显示在PropertyGrid的全局变量名</para>
     /// <para>- Value 全局变量类型决定了是b编辑00‘变量还是将要执行的命令</para>
     /// </summary>
