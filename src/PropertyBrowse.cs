@@ -105,6 +105,14 @@ namespace LORDEVEL.SDK.PropertyGrid
         {
             mType = type;
         }
+
+        /// <summary>
+        /// Used by PropertyDescriptor.GetEditor for [Editor(typeof(FileNameBrowse), typeof(UITypeEditor))];
+        /// mType stays 0, the plain path.
+        /// </summary>
+        public FileNameBrowse()
+        {
+        }
         #endregion
 
         #region - member -
@@ -223,6 +231,14 @@ namespace LORDEVEL.SDK.PropertyGrid
         public FolderNameBrowse(int type)
         {
             mType = type;
+        }
+
+        /// <summary>
+        /// Used by PropertyDescriptor.GetEditor for [Editor(typeof(FolderNameBrowse), typeof(UITypeEditor))];
+        /// mType stays 0, the plain path.
+        /// </summary>
+        public FolderNameBrowse()
+        {
         }
         #endregion
 
