@@ -90,12 +90,13 @@ namespace LORDEVEL.SDK.PropertyGrid
             {
                 var attribute =
                     (ReadOnlyAttribute)propertyExtension.Attributes[typeof(ReadOnlyAttribute)];
-                // Writes the private field isReadOnly of ReadOnlyAttribute by reflection, which
-                // relies on that field name in the framework in use. Requiring a declared
+                // Writes the private field of ReadOnlyAttribute by reflection: isReadOnly in .NET
+                // Framework, <IsReadOnly>k__BackingField under Mono. Requiring a declared
                 // [ReadOnly] keeps the change off the default instance the indexer would otherwise
                 // return.
-                attribute.GetType().GetField("isReadOnly",
-                    System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                (attribute.GetType().GetField("isReadOnly", flags) ??
+                    attribute.GetType().GetField("<IsReadOnly>k__BackingField", flags))
                     .SetValue(attribute, value);
             }
             else
@@ -111,14 +112,16 @@ namespace LORDEVEL.SDK.PropertyGrid
         public static void SetPropertyVisible(Type classType, string propertyName, bool value)
         {
             var propertyExtension = TypeDescriptor.GetProperties(classType)[propertyName];
-            // Same scheme as SetPropertyReadOnly, using the private field browsable. The property
-            // must declare [Browsable] so the default instance is never touched.
+            // Same scheme as SetPropertyReadOnly, using the private field browsable (Mono:
+            // <Browsable>k__BackingField). The property must declare [Browsable] so the default
+            // instance is never touched.
             if (AttributeExist(propertyExtension, typeof(BrowsableAttribute)))
             {
                 var attribute =
                     (BrowsableAttribute)propertyExtension.Attributes[typeof(BrowsableAttribute)];
-                attribute.GetType().GetField("browsable",
-                    System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                (attribute.GetType().GetField("browsable", flags) ??
+                    attribute.GetType().GetField("<Browsable>k__BackingField", flags))
                     .SetValue(attribute, value);
             }
             else
