@@ -278,6 +278,8 @@ namespace LORDEVEL.SDK.PropertyGrid.Tests
                 Assert.Equal("Second", window.Text);
                 Assert.Equal(new Size(5, 4), LoadedSize(picture, new Size(5, 4)));
             }
+            File.Delete(first);
+            File.Delete(second);
         }
 
         [Fact]
