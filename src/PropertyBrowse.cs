@@ -56,19 +56,21 @@ namespace LORDEVEL.SDK.PropertyGrid
         {
             // The filter comes from a FilterPropertyAttribute on the edited property. Without one
             // the filter is an empty string and the dialog gets no filter.
-            OpenFileDialog openFileDialog = new OpenFileDialog { Filter = Filter(context) };
-            // Cancelling returns the current value, so the property keeps what it had.
-            if (openFileDialog.ShowDialog() == DialogResult.OK)
+            using (OpenFileDialog openFileDialog = new OpenFileDialog { Filter = Filter(context) })
             {
-                // Type 0 gives the bare path. Any other type wraps it in double quotes so a path
-                // with spaces stays one command-line argument, e.g. C:\My Files\a.txt becomes
-                // "C:\My Files\a.txt".
-                if (mType == 0)
+                // Cancelling returns the current value, so the property keeps what it had.
+                if (openFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    return openFileDialog.FileName;
+                    // Type 0 gives the bare path. Any other type wraps it in double quotes so a path
+                    // with spaces stays one command-line argument, e.g. C:\My Files\a.txt becomes
+                    // "C:\My Files\a.txt".
+                    if (mType == 0)
+                    {
+                        return openFileDialog.FileName;
+                    }
+                    //path must contains " sign because of space exists
+                    return "\"" + openFileDialog.FileName + "\"";
                 }
-                //path must contains " sign because of space exists
-                return "\"" + openFileDialog.FileName + "\"";
             }
             return value;
         }
@@ -207,14 +209,16 @@ namespace LORDEVEL.SDK.PropertyGrid
         {
             // The dialog does not start at the current value's folder. Cancelling returns the
             // value unchanged.
-            var folderDialog = new FolderBrowserDialog();
-            if (folderDialog.ShowDialog() == DialogResult.OK)
+            using (var folderDialog = new FolderBrowserDialog())
             {
-                // Same rule as FileNameBrowse: type 0 gives the bare path, anything else a quoted
-                // path so spaces survive.
-                if (mType == 0)
-                    return folderDialog.SelectedPath;
-                return "\"" + folderDialog.SelectedPath + "\"";
+                if (folderDialog.ShowDialog() == DialogResult.OK)
+                {
+                    // Same rule as FileNameBrowse: type 0 gives the bare path, anything else a quoted
+                    // path so spaces survive.
+                    if (mType == 0)
+                        return folderDialog.SelectedPath;
+                    return "\"" + folderDialog.SelectedPath + "\"";
+                }
             }
             return value;
         }

@@ -35,8 +35,8 @@ namespace LORDEVEL.SDK.PropertyGrid
         /// <returns></returns>
         public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
         {
-            // string, double and uint are accepted here, but the derived ConvertFrom methods only
-            // convert strings.
+            // string, double and uint are accepted; the derived ConvertFrom methods parse strings and
+            // take doubles and uints as stored values.
             if (sourceType == typeof(string))
             {
                 return true;
@@ -300,8 +300,8 @@ namespace LORDEVEL.SDK.PropertyGrid
                     return fValue;
                 }
             }
-            // Any value that is not a string gives 0.0.
-            return 0.0;
+            // A double or uint is already the stored value; any other value gives 0.0.
+            return value is double || value is uint ? Convert.ToDouble(value) : 0.0;
         }
 
         /// <summary>
@@ -421,12 +421,13 @@ namespace LORDEVEL.SDK.PropertyGrid
                 GlobalData.ProjectMeasureUnit == GlobalData.MeasureUnitType.USSurvey)
             {
 
+                // Decimals: three for feet, two for inches.
                 if (unitProperty == GlobalData.MeterUnit.Meter)
                 {
-                    return "ft";
+                    return "0.000";
                 }
 
-                return "in";        //类型强制转换到英寸
+                return "0.00";        //类型强制转换到英寸
             }
 
             // Metric decimals: one for cm, two for mm, three for m and every other case.
@@ -459,7 +460,8 @@ namespace LORDEVEL.SDK.PropertyGrid
             if (GlobalData.ProjectMeasureUnit == GlobalData.MeasureUnitType.Imperial ||
                 GlobalData.ProjectMeasureUnit == GlobalData.MeasureUnitType.USSurvey)
             {
-                return value * 12.0;
+                // Stored feet: a Meter property is shown in ft as is, every other unit in in.
+                return GlobalData.MeterUnit.Meter == outUnit ? value : value * 12.0;
             }
 
             // Stored metric values are in metres. Centimeter multiplies by 100, Millimeter by 1000,
@@ -715,7 +717,7 @@ namespace LORDEVEL.SDK.PropertyGrid
                     return fValue;
                 }
             }
-            return 0.0;
+            return value is double || value is uint ? Convert.ToDouble(value) : 0.0;
         }
 
         /// <summary>

@@ -191,6 +191,20 @@ namespace LORDEVEL.SDK.PropertyGrid.Tests
 
             Assert.Throws<NotSupportedException>(() => Parse("Centimetres", "abc"));
             Assert.Throws<NotSupportedException>(() => Parse("Plain", "abc"));
+
+            // Imperial projects store feet and show Meter properties in ft, the rest in in.
+            var unit = typeof(GlobalData).GetProperty("MeasureUnit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            unit.SetValue(GlobalData.Instance, GlobalData.MeasureUnitType.Imperial);
+            try
+            {
+                Assert.Equal("1.500 [ft]", Show("Metres", 1.5));
+                Assert.Equal("18.00 [in]", Show("Millimetres", 1.5));
+                Assert.Equal(1.5, (double)Parse("Metres", Show("Metres", 1.5)), 10);
+            }
+            finally
+            {
+                unit.SetValue(GlobalData.Instance, GlobalData.MeasureUnitType.Metric);
+            }
         }
 
         [Fact]
