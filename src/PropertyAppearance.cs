@@ -54,11 +54,10 @@ namespace LORDEVEL.SDK.PropertyGrid
         /// <returns></returns>
         protected override string GetLocalizedString(string value)
         {
-            var localisedName = value;
             // The resource name itself is the displayed text; this step only adds the sort prefix.
             // CategoryAttribute calls this when the category text is first read, so a bad
             // sortOrder throws then, not in the constructor.
-            return !string.IsNullOrEmpty(localisedName) ? SortableCategoryName(localisedName, mSortOrder) : SortableCategoryName(value, mSortOrder);
+            return SortableCategoryName(value, mSortOrder);
         }
         #endregion
 

@@ -150,14 +150,12 @@ namespace LORDEVEL.SDK.PropertyGrid
             return destType == typeof(string);
         }
 
-        public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destType)
+        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destType)
         {
             // Shows the member's Description, or else its name. A value that is not a single named
             // member has no name, so GetField receives null and throws.
             var da = (DescriptionAttribute)Attribute.GetCustomAttribute(_enumType.GetField(Enum.GetName(_enumType, value)), typeof(DescriptionAttribute));
-            string s;
-            s = da != null ? da.Description : value.ToString();
-            return s;
+            return da != null ? da.Description : value.ToString();
         }
 
         public override bool CanConvertFrom(ITypeDescriptorContext context, Type srcType)
@@ -173,8 +171,7 @@ namespace LORDEVEL.SDK.PropertyGrid
             foreach (var field in fis)
             {
                 var da = (DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute));
-                string desc;
-                desc = da?.Description ?? field.Name;
+                var desc = da?.Description ?? field.Name;
                 if (desc == (string)value)
                 {
                     return Enum.Parse(_enumType, field.Name);
