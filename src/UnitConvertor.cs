@@ -653,7 +653,7 @@ namespace LORDEVEL.SDK.PropertyGrid
             {
                 if (value is double)
                 {
-                    WeightUnitPropertyAttribute mupa = null;
+                    WeightUnitPropertyAttribute wupa = null;
 
                     // Same display-name lookup as MeasureUnitConvertor; the last match wins.
                     foreach (PropertyDescriptor pd in TypeDescriptor.GetProperties(context.Instance))
@@ -662,13 +662,13 @@ namespace LORDEVEL.SDK.PropertyGrid
                         if (attr != null &&
                             string.CompareOrdinal(pd.DisplayName.ToUpper(), context.PropertyDescriptor.DisplayName.ToUpper()) == 0)
                         {
-                            mupa = (WeightUnitPropertyAttribute)attr;
+                            wupa = (WeightUnitPropertyAttribute)attr;
                         }
                     }
 
-                    if (mupa != null)
+                    if (wupa != null)
                     {
-                        return ConvertTo(mupa.WeightUnit, value);
+                        return ConvertTo(wupa.WeightUnit, value);
                     }
 
                     return ((double)value).ToString("0.0000");
@@ -688,7 +688,7 @@ namespace LORDEVEL.SDK.PropertyGrid
         {
             if (value is string)
             {
-                WeightUnitPropertyAttribute mupa = null;
+                WeightUnitPropertyAttribute wupa = null;
 
                 foreach (PropertyDescriptor pd in TypeDescriptor.GetProperties(context.Instance))
                 {
@@ -696,13 +696,13 @@ namespace LORDEVEL.SDK.PropertyGrid
                     if (attr != null &&
                         string.CompareOrdinal(pd.DisplayName.ToUpper(), context.PropertyDescriptor.DisplayName.ToUpper()) == 0)
                     {
-                        mupa = (WeightUnitPropertyAttribute)attr;
+                        wupa = (WeightUnitPropertyAttribute)attr;
                     }
                 }
 
-                if (mupa != null)
+                if (wupa != null)
                 {
-                    return ConvertFrom(mupa.WeightUnit, value, mIgnoreSign);
+                    return ConvertFrom(wupa.WeightUnit, value, mIgnoreSign);
                 }
                 else
                 {
@@ -775,11 +775,11 @@ namespace LORDEVEL.SDK.PropertyGrid
         /// <returns></returns>
         private static string GetUnitText(int unitProperty)
         {
-            if (unitProperty == 0)
+            if (unitProperty == (int)GlobalData.GramUnit.Gram)
             {
                 return "g";
             }
-            if (1 == unitProperty)
+            if ((int)GlobalData.GramUnit.Kilogram == unitProperty)
             {
                 return "kg";
             }
@@ -795,7 +795,7 @@ namespace LORDEVEL.SDK.PropertyGrid
         private static double ConvertFromMajor(double value, int outUnit)
         {
             // Only grams scale; kg and unknown units are shown as stored.
-            if (outUnit == 0)
+            if (outUnit == (int)GlobalData.GramUnit.Gram)
             {
                 return value * 1000.0;
             }
