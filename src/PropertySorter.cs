@@ -86,12 +86,12 @@ namespace LORDEVEL.SDK.PropertyGrid
             // Example: (Speed, 1), (Angle, 1), (Name, 0) sorts to Name, Angle, Speed.
             order.Sort();
 
-            ArrayList temp = new ArrayList();
+            ArrayList names = new ArrayList();
             foreach (PropertyOrderPair pop in order)
             {
-                temp.Add(pop.Name);
+                names.Add(pop.Name);
             }
-            return (string[])temp.ToArray(typeof(string));
+            return (string[])names.ToArray(typeof(string));
         }
 
     }
