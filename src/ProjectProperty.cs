@@ -79,7 +79,7 @@ namespace LORDEVEL.SDK.PropertyGrid
         /// <summary>
         /// 设定属性 是否可编辑属性
         /// 用于扩展
-        /// PropertyDescriptor.IsReadOnly = true会导致窗体中属性不显示在页面中，如果对某属性设置ReadOnlylt.
+        /// PropertyDescriptor.IsReadOnly = true会导致窗体中属性不显示在页面中，如果对某属性设置ReadOnly.
         /// </summary>
         public static void SetPropertyReadOnly(Type classType, string propertyName, bool value)
         {

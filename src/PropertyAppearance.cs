@@ -103,7 +103,7 @@ namespace LORDEVEL.SDK.PropertyGrid
         #region - Constructor -
 
         /// <summary>
-        /// 用于将资源的Descrilption进行本地化
+        /// 用于将资源的Description进行本地化
         /// </summary>
         /// <param name="name"></param>
         public LocalizationDescription(string name)

@@ -24,7 +24,7 @@ namespace LORDEVEL.SDK.PropertyGrid
     /// public string FileDirectory = string.Empty;
     /// </para>
     /// <para> DisplayName 为显示在PropertyGrid的全局变量名</para>
-    /// <para> Value 全局变量类型决定了是b编辑00‘变量还是将要执行的命令</para>
+    /// <para> Value 全局变量类型决定了是编辑变量还是将要执行的命令</para>
     /// </summary>
     public sealed class FileNameBrowse : UITypeEditor
     {
@@ -32,7 +32,7 @@ namespace LORDEVEL.SDK.PropertyGrid
 
         #region - GetEditStyle - 
 
-        //覆盖 UITypeEditor 里的编译方法，以告知矿建，要加上市察觉按显然键（打开浏览对话框） 
+        //覆盖 UITypeEditor 里的方法，以告知框架，要加上浏览按钮（打开浏览对话框） 
         public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
         {
             // Modal makes the grid show a "..." button and call EditValue when it is clicked.
@@ -130,8 +130,8 @@ namespace LORDEVEL.SDK.PropertyGrid
     /// <para> 本类可以直接使用如下 对系统库对库进行扩展 </para>
     /// <para> TXTFileNameFilter 标识txt后缀名的文件筛选器  </para>
     /// <para> XMLFileNameFilter 标识xml后缀名的文件筛选器  </para>
-    /// <para> EXCELFileNameFilter 标识excel后缀名的文件筛选器  </para>
-    /// <para> WORDFileNameFilter 标识word后缀名的文件筛选器  </para>
+    /// <para> ExcelFileNameFilter 标识excel后缀名的文件筛选器  </para>
+    /// <para> WordFileNameFilter 标识word后缀名的文件筛选器  </para>
     /// </summary>
     [AttributeUsage(AttributeTargets.Property)]
     public class FilterPropertyAttribute : Attribute

@@ -80,7 +80,7 @@ namespace LORDEVEL.SDK.PropertyGrid
     /// <para> 使用示例 </para>
     /// <para>[TypeConverter(typeof(LocalizationBooleanConverter))] </para>
     /// <para> DisplayName 为显示在PropertyGrid的全局变量名 </para>
-    /// <para> Value 全局变量类型决定了是b编辑00‘变量还是将要执行的命令 </para>
+    /// <para> Value 全局变量类型决定了是编辑变量还是将要执行的命令 </para>
     /// </summary>
     public class LocalizationBooleanConverter : BooleanConverter
     {
@@ -136,7 +136,7 @@ namespace LORDEVEL.SDK.PropertyGrid
     /// <para> 使用示例 </para>
     /// <para>[TypeConverter(typeof(LocalizationEnumConverter))] </para>
     /// <para> DisplayName 为显示在PropertyGrid的全局变量名 </para>
-    /// <para> Value 全局变量类型决定了是b编辑00‘变量还是将要执行的命令 </para>
+    /// <para> Value 全局变量类型决定了是编辑变量还是将要执行的命令 </para>
     /// </summary>
     public class LocalizationEnumConverter : EnumConverter
     {
@@ -206,7 +206,7 @@ namespace LORDEVEL.SDK.PropertyGrid
     /// <para> 公制（mm，cm，m）， 英制（in，ft） []是单位显示，而()则是属性显示长度，单位是度量单位，而非显示文字 </para>
     /// <para>[MeasureUnitProperty(GlobalData.MeterUnit.Millimeter)] </para>
     /// <para> DisplayName 为显示在PropertyGrid的全局变量名</para>
-    /// <para> Value 全局变量类型决定了是b编辑00‘变量还是将要执行的命令</para>
+    /// <para> Value 全局变量类型决定了是编辑变量还是将要执行的命令</para>
     /// </summary>
     public class MeasureUnitConvertor : BaseUnitConvertor
     {
@@ -302,7 +302,7 @@ namespace LORDEVEL.SDK.PropertyGrid
         }
 
         /// <summary>
-        /// 转换类型 - 用于外部视觉UnitConvertor.ConvertFrom
+        /// 转换类型 - 用于外部调用UnitConvertor.ConvertFrom
         /// </summary>
         /// <param name="unit"></param>
         /// <param name="value"></param>
@@ -584,7 +584,7 @@ namespace LORDEVEL.SDK.PropertyGrid
     /// <para>- []是单位显示，而()则是属性显示长度，单位是度量单位，而非显示文字 </para>
     /// <para>- [MeasureUnitProperty(GlobalData.MeterUnit.Millimeter)] </para>
     /// <para>- DisplayName 为显示在PropertyGrid的全局变量名</para>
-    /// <para>- Value 全局变量类型决定了是b编辑00‘变量还是将要执行的命令</para>
+    /// <para>- Value 全局变量类型决定了是编辑变量还是将要执行的命令</para>
     /// </summary>
     [AttributeUsage(AttributeTargets.Property)]
     public class MeasureUnitPropertyAttribute : Attribute
@@ -627,7 +627,7 @@ namespace LORDEVEL.SDK.PropertyGrid
     /// <para> 重量单位（g，kg） []是单位显示 </para>
     /// <para>[WeightUnitProperty(0)] </para>
     /// <para> DisplayName 为显示在PropertyGrid的全局变量名</para>
-    /// <para> Value 全局变量类型决定了是b编辑00‘变量还是将要执行的命令</para>
+    /// <para> Value 全局变量类型决定了是编辑变量还是将要执行的命令</para>
     /// </summary>
     public class WeightUnitConverter : BaseUnitConvertor
     {
@@ -718,7 +718,7 @@ namespace LORDEVEL.SDK.PropertyGrid
         }
 
         /// <summary>
-        /// 转换类型 - 用于外部视觉UnitConvertor.ConvertFrom
+        /// 转换类型 - 用于外部调用UnitConvertor.ConvertFrom
         /// </summary>
         /// <param name="unit"></param>
         /// <param name="value"></param>
@@ -843,7 +843,7 @@ namespace LORDEVEL.SDK.PropertyGrid
     /// <para>- []是单位显示 </para>
     /// <para>- [WeightUnitProperty(0)] </para>
     /// <para>- DisplayName 为显示在PropertyGrid的全局变量名</para>
-    /// <para>- Value 全局变量类型决定了是b编辑00‘变量还是将要执行的命令</para>
+    /// <para>- Value 全局变量类型决定了是编辑变量还是将要执行的命令</para>
     /// </summary>
     [AttributeUsage(AttributeTargets.Property)]
     public class WeightUnitPropertyAttribute : Attribute
